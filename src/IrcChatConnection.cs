@@ -171,7 +171,7 @@ namespace calriTia.leIRC
 
         /// <summary>
         /// Runs on the background thread until the connection drops or Disconnect is called. A null
-        /// line at end of stream does not leave the loop by itself.
+        /// line, the end of the stream, leaves the loop as a drop.
         /// </summary>
         private void Receiver()
         {
@@ -191,6 +191,8 @@ namespace calriTia.leIRC
                         if (OnConnectionError != null)
                             OnConnectionError(this, new ConnectionErrorEventArgs(ConnectionErrorType.StreamReadError));
                     }
+                    if (line == null)
+                        break;
                     if (line != null && line.Length > 0)
                     {
                         if (OnReadLine != null)

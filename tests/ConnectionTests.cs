@@ -78,5 +78,24 @@ namespace calriTia.leIRC.Tests
 			}
 			listener.Stop();
 		}
+
+		[Fact]
+		public void ServerClosingTheConnectionRaisesConnectionLostThenDisconnected()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			Peer peer = new Peer();
+			peer.Client.Connect("127.0.0.1", Port(listener));
+			using (TcpClient server = listener.AcceptTcpClient())
+			{
+				server.ReceiveTimeout = 15000;
+				peer.Client.Login("Lost", "Test Lost", "lost");
+				ReadCommand(new StreamReader(server.GetStream()));
+			}
+			Assert.Equal("error ConnectionLost", peer.Expect("error"));
+			peer.Expect("disconnected");
+			Assert.False(peer.Client.IsConnected);
+			listener.Stop();
+		}
 	}
 }
