@@ -90,6 +90,7 @@ namespace calriTia.leIRC
             Disconnect();
             mIsRegistered = false;
             base.Connect(mAdress, mPort);
+            Login(mNickname, mRealname, mIdentd, mPassword);
         }
 
         /// <summary>

@@ -56,8 +56,14 @@ namespace calriTia.leIRC
         ///<param name="port">An integer that specifies the port to connect on. Default: 6667.</param>
         public void Connect(string adress, int port = 6667)
         {
-            // Flags are reset first so the receiver loop of a previous connection, if still
-            // running, sees the disconnected state.
+            // An earlier receiver thread is aborted, and waited for, before the flags are reset and
+            // the new stream is opened, so two threads never read the same stream; it ends
+            // silently through its ThreadAbortException catch.
+            if (mReceiver != null)
+            {
+                mReceiver.Abort();
+                mReceiver.Join();
+            }
             mIsConnected = false;
             mIsDisconnecting = false;
             try
@@ -105,10 +111,6 @@ namespace calriTia.leIRC
                     Send(String.Empty, true);
                 mIsConnected = true;
 
-                // An earlier receiver thread is aborted so two threads never read the same stream;
-                // it ends silently through its ThreadAbortException catch.
-                if (mReceiver != null)
-                    mReceiver.Abort();
                 mReceiver = new Thread(Receiver);
                 mReceiver.Name = "leIRC Receiver";
                 mReceiver.IsBackground = true;
@@ -188,7 +190,7 @@ namespace calriTia.leIRC
                     {
                         line = null;
                         mIsConnected = false;
-                        if (OnConnectionError != null)
+                        if (!mIsDisconnecting && OnConnectionError != null)
                             OnConnectionError(this, new ConnectionErrorEventArgs(ConnectionErrorType.StreamReadError));
                     }
                     if (line == null)

@@ -242,5 +242,22 @@ namespace calriTia.leIRC.Tests
 				Assert.DoesNotContain("disconnected", a.Log);
 			}
 		}
+
+		[Fact]
+		public void ReconnectRegistersAgainAndRejoinsTheChannels()
+		{
+			using (Peer a = Peer.Login("Again"))
+			{
+				a.JoinChannel("#again1");
+				a.JoinChannel("#again2");
+				a.Client.Reconnect();
+				a.Expect("registered");
+				a.Expect("join " + a.Client.Nickname + " #again1");
+				a.Expect("join " + a.Client.Nickname + " #again2");
+				Assert.Equal(2, a.Client.JoinedChannels.Count);
+				Assert.True(a.Client.IsConnected);
+				Assert.DoesNotContain(a.Log, line => line.StartsWith("error "));
+			}
+		}
 	}
 }
