@@ -10,6 +10,17 @@ namespace calriTia.leIRC.Tests
 	[Collection("ngircd")]
 	public class ClientTests
 	{
+		/// <summary>
+		/// Has a, then b, join the channel, and waits until a has added b to its members.
+		/// </summary>
+		private static void JoinBoth(Peer a, Peer b, string channel)
+		{
+			a.JoinChannel(channel);
+			b.JoinChannel(channel);
+			a.Expect("join " + b.Client.Nickname + " " + channel);
+			a.Expect("synced");
+		}
+
 		[Fact]
 		public void LoginRegistersAndReceivesTheMotd()
 		{
@@ -33,10 +44,7 @@ namespace calriTia.leIRC.Tests
 			using (Peer a = Peer.Login("JoinA"))
 			using (Peer b = Peer.Login("JoinB"))
 			{
-				a.JoinChannel("#join");
-				b.JoinChannel("#join");
-				a.Expect("join JoinB #join");
-				a.Expect("synced");
+				JoinBoth(a, b, "#join");
 				Assert.True(b.Client.IsJoined("#JOIN"));
 				Assert.True(b.Client.GetChannelUser("#join", "JoinA").IsOp);
 				Assert.False(b.Client.GetChannelUser("#join", "JoinB").IsOp);
@@ -51,8 +59,7 @@ namespace calriTia.leIRC.Tests
 			using (Peer a = Peer.Login("MsgA"))
 			using (Peer b = Peer.Login("MsgB"))
 			{
-				a.JoinChannel("#talk");
-				b.JoinChannel("#talk");
+				JoinBoth(a, b, "#talk");
 				b.Client.SendMessage("#talk", "hello all");
 				Assert.Equal("channel-message MsgB #talk hello all", a.Expect("channel-message"));
 				b.Client.SendNotice("#talk", "note to all");
@@ -84,9 +91,7 @@ namespace calriTia.leIRC.Tests
 			using (Peer a = Peer.Login("ModeA"))
 			using (Peer b = Peer.Login("ModeB"))
 			{
-				a.JoinChannel("#mode");
-				b.JoinChannel("#mode");
-				a.Expect("join ModeB #mode");
+				JoinBoth(a, b, "#mode");
 				a.Client.Send("MODE #mode +o ModeB");
 				Assert.Equal("mode ModeA #mode +o ModeB", a.Expect("mode"));
 				a.Expect("synced");
@@ -108,9 +113,7 @@ namespace calriTia.leIRC.Tests
 			using (Peer a = Peer.Login("NickA"))
 			using (Peer b = Peer.Login("NickB"))
 			{
-				a.JoinChannel("#nick");
-				b.JoinChannel("#nick");
-				a.Expect("join NickB #nick");
+				JoinBoth(a, b, "#nick");
 				b.Client.Send("NICK NickC");
 				a.Expect("nick NickB NickC");
 				a.Expect("synced");
@@ -129,9 +132,7 @@ namespace calriTia.leIRC.Tests
 			using (Peer a = Peer.Login("KickA"))
 			using (Peer b = Peer.Login("KickB"))
 			{
-				a.JoinChannel("#kick");
-				b.JoinChannel("#kick");
-				a.Expect("join KickB #kick");
+				JoinBoth(a, b, "#kick");
 				a.Client.Send("KICK #kick KickB :too noisy");
 				Assert.Equal("kick KickA #kick KickB too noisy", b.Expect("kick"));
 				b.Expect("synced");
@@ -148,8 +149,7 @@ namespace calriTia.leIRC.Tests
 			using (Peer a = Peer.Login("PartA"))
 			using (Peer b = Peer.Login("PartB"))
 			{
-				a.JoinChannel("#part");
-				b.JoinChannel("#part");
+				JoinBoth(a, b, "#part");
 				b.Client.Part("#part");
 				Assert.Equal("part PartB #part ", a.Expect("part"));
 				b.JoinChannel("#part");
@@ -169,9 +169,7 @@ namespace calriTia.leIRC.Tests
 			using (Peer a = Peer.Login("QuitA"))
 			using (Peer b = Peer.Login("QuitB"))
 			{
-				a.JoinChannel("#quit");
-				b.JoinChannel("#quit");
-				a.Expect("join QuitB #quit");
+				JoinBoth(a, b, "#quit");
 				b.Client.Disconnect("gone home");
 				b.Expect("disconnected");
 				Assert.Equal("quit QuitB \"gone home\"", a.Expect("quit"));

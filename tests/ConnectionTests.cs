@@ -15,6 +15,20 @@ namespace calriTia.leIRC.Tests
 			return ((IPEndPoint)listener.LocalEndpoint).Port;
 		}
 
+		/// <summary>
+		/// Connects the peer to a TcpListener on 127.0.0.1 and returns the server's side.
+		/// </summary>
+		private static TcpClient Accept(Peer peer)
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			peer.Client.Connect("127.0.0.1", Port(listener));
+			TcpClient server = listener.AcceptTcpClient();
+			listener.Stop();
+			server.ReceiveTimeout = 15000;
+			return server;
+		}
+
 		private static string ReadCommand(StreamReader reader)
 		{
 			string line;
@@ -42,60 +56,45 @@ namespace calriTia.leIRC.Tests
 		[Fact]
 		public void LoginWithAPasswordSendsPassNickAndUserInOrder()
 		{
-			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
 			Peer peer = new Peer();
-			peer.Client.Connect("127.0.0.1", Port(listener));
-			using (TcpClient server = listener.AcceptTcpClient())
+			using (TcpClient server = Accept(peer))
 			using (peer)
 			{
-				server.ReceiveTimeout = 15000;
 				StreamReader reader = new StreamReader(server.GetStream());
 				peer.Client.Login("Pat", "Test Pat", "pat", "letmein");
 				Assert.Equal("PASS letmein", ReadCommand(reader));
 				Assert.Equal("NICK Pat", ReadCommand(reader));
 				Assert.Equal("USER pat 1 * :Test Pat", ReadCommand(reader));
 			}
-			listener.Stop();
 		}
 
 		[Fact]
 		public void PingIsAnsweredWithPong()
 		{
-			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
 			Peer peer = new Peer();
-			peer.Client.Connect("127.0.0.1", Port(listener));
-			using (TcpClient server = listener.AcceptTcpClient())
+			using (TcpClient server = Accept(peer))
 			using (peer)
 			{
-				server.ReceiveTimeout = 15000;
 				StreamReader reader = new StreamReader(server.GetStream());
 				StreamWriter writer = new StreamWriter(server.GetStream());
 				writer.Write("PING :token\r\n");
 				writer.Flush();
 				Assert.Equal("PONG :token", ReadCommand(reader));
 			}
-			listener.Stop();
 		}
 
 		[Fact]
 		public void ServerClosingTheConnectionRaisesConnectionLostThenDisconnected()
 		{
-			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
 			Peer peer = new Peer();
-			peer.Client.Connect("127.0.0.1", Port(listener));
-			using (TcpClient server = listener.AcceptTcpClient())
+			using (TcpClient server = Accept(peer))
 			{
-				server.ReceiveTimeout = 15000;
 				peer.Client.Login("Lost", "Test Lost", "lost");
 				ReadCommand(new StreamReader(server.GetStream()));
 			}
 			Assert.Equal("error ConnectionLost", peer.Expect("error"));
 			peer.Expect("disconnected");
 			Assert.False(peer.Client.IsConnected);
-			listener.Stop();
 		}
 	}
 }
