@@ -405,7 +405,7 @@ namespace calriTia.leIRC
                             mIsReconnecting = false;
                             foreach (var channel in mJoinedChannels)
                             {
-                                Join(channel.Name, channel.Password);
+                                JoinWithPassword(channel.Name, channel.Password);
                             }
                         }
                         break;

@@ -56,14 +56,16 @@ namespace calriTia.leIRC
         ///<param name="port">An integer that specifies the port to connect on. Default: 6667.</param>
         public void Connect(string adress, int port = 6667)
         {
-            // An earlier receiver thread is aborted, and waited for, before the flags are reset and
-            // the new stream is opened, so two threads never read the same stream; it ends
-            // silently through its ThreadAbortException catch.
+            // An earlier receiver thread is aborted, and waited for, and the earlier connection
+            // closed, before the flags are reset and the new stream is opened, so two threads never
+            // read the same stream; it ends silently through its ThreadAbortException catch.
             if (mReceiver != null)
             {
                 mReceiver.Abort();
                 mReceiver.Join();
             }
+            if (mTcpClient != null)
+                mTcpClient.Close();
             mIsConnected = false;
             mIsDisconnecting = false;
             try
@@ -90,9 +92,8 @@ namespace calriTia.leIRC
                     }
                     if (ipaddress == null)
                     {
-                        // Execution continues after this, so connecting with a null address throws
-                        // and the catch then raises CouldNotConnect as well.
                         OnConnectionError(this, new ConnectionErrorEventArgs(ConnectionErrorType.CouldNotResolve));
+                        return;
                     }
                 }
                 mTcpClient = new TcpClient();
@@ -231,9 +232,12 @@ namespace calriTia.leIRC
             OnDisconnected = null;
             OnConnectionError = null;
             Disconnect();
-            mReader.Dispose();
-            mWriter.Dispose();
-            mTcpClient.Close();
+            if (mReader != null)
+                mReader.Dispose();
+            if (mWriter != null)
+                mWriter.Dispose();
+            if (mTcpClient != null)
+                mTcpClient.Close();
         }
     }
 }

@@ -125,8 +125,8 @@ namespace calriTia.leIRC
         }
 
         /// <summary>
-        /// Blank input, or a prefixed line with fewer than three words, leaves both Prefix and
-        /// Command null; callers must check before use.
+        /// Blank input, or a line of one word, leaves both Prefix and Command null; callers must
+        /// check before use.
         /// </summary>
         public RawMessage(string message)
         {
@@ -135,7 +135,7 @@ namespace calriTia.leIRC
                 string[] parts = message.Split(' ');
                 // A leading ':' means the first word is the sender prefix and the command follows
                 // it; otherwise the first word is the command and Prefix stays null.
-                if (parts.Length >= 3 && parts[0].Length > 0 && parts[0][0] == ':')
+                if (parts.Length >= 2 && parts[0].Length > 0 && parts[0][0] == ':')
                 {
                     mPrefix = new Prefix(parts[0].Substring(1));
                     mCommand = new Command(parts[1], String.Join(" ", parts, 2, parts.Length - 2));

@@ -50,6 +50,7 @@ namespace calriTia.leIRC.Tests
 				peer.Client.Connect("127.0.0.1", port);
 				Assert.Equal("error CouldNotConnect", peer.Expect("error"));
 				Assert.False(peer.Client.IsConnected);
+				peer.Client.Dispose();
 			}
 		}
 
