@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using calriTia.leIRC.Rfc2812;
-using calriTia.leIRC;
 
 namespace calriTia.leIRC
 {
@@ -542,7 +541,7 @@ namespace calriTia.leIRC
         /// Joins the given channels.
         /// </summary>
         /// <param name="channels"></param>
-        public new void Join(params string[] channels)
+        public void Join(params string[] channels)
         {
             Send(RfcCommands.Join(channels), false);
         }
