@@ -83,7 +83,7 @@ namespace calriTia.leIRC.WPF
 				if (i - lastControlIndex > 0) //if the the index of the current character is not directly behind the index of the character before
 					ir.Add(new IrcString(text.Substring(lastControlIndex, i - lastControlIndex), textColor, backgroundColor, bold, italic, underline, reverse));
 
-				if (text[i] == 0x03) //colors
+				if (text[i] == (char)ControlCode.Color) //colors
 				{
 					bool hasForeground = false;
 					int fg = -1;
@@ -166,19 +166,19 @@ namespace calriTia.leIRC.WPF
 					if (fg == -1) textColor = defaultTextColor;
 					if (bg == -1) backgroundColor = defaultBackgroundColor;
 				}
-				else if (text[i] == 0x02)
+				else if (text[i] == (char)ControlCode.Bold)
 				{
 					bold = !bold;
 				}
-				else if (text[i] == 0x1D)
+				else if (text[i] == (char)ControlCode.Italic)
 				{
 					italic = !italic;
 				}
-				else if (text[i] == 0x1F)
+				else if (text[i] == (char)ControlCode.Underline)
 				{
 					underline = !underline;
 				}
-				else if (text[i] == 0x16)
+				else if (text[i] == (char)ControlCode.Reverse)
 				{
 					reverse = !reverse;
 				}
@@ -297,9 +297,9 @@ namespace calriTia.leIRC.WPF
 			if (foreground >= 0 && foreground < 16)
 			{
 				if (background >= 0 && background < 16)
-					return '\u0003' + foreground.ToString("00") + "," + background.ToString("00") + text;
+					return (char)ControlCode.Color + foreground.ToString("00") + "," + background.ToString("00") + text;
 				else
-					return '\u0003' + foreground.ToString("00") + text;
+					return (char)ControlCode.Color + foreground.ToString("00") + text;
 			}
 			else
 				return text;
