@@ -21,7 +21,7 @@ namespace calriTia.leIRC
 	/// <summary>
 	/// Used for both channel messages and channel notices, as both delegates below take it.
 	/// </summary>
-	public    class ChannelMessageEventArgs : MessageEventArgs
+	public class ChannelMessageEventArgs : MessageEventArgs
 	{
 		/// <summary>
 		/// The source of the message.
