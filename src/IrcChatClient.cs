@@ -483,17 +483,17 @@ namespace calriTia.leIRC
 
         private bool CheckUserHost(Prefix prefix)
         {
-            bool invokeSynceUsers = false;
+            bool hostChanged = false;
             if (prefix != null && prefix.Host != null)
             {
                 foreach (var channel in mJoinedChannels.Where(n 
                     => n.Users.Any(m => m.Equals(prefix.Nickname) && m.Host != prefix.Host)))
                 {
                     channel.Users.First(n => n.Equals(prefix.Nickname)).Host = prefix.Host;
-                    invokeSynceUsers = true;
+                    hostChanged = true;
                 }
             }
-            return invokeSynceUsers;
+            return hostChanged;
         }
 
         /// <summary>

@@ -29,20 +29,20 @@ namespace calriTia.leIRC
         /// </summary>
         public Prefix(string prefix)
         {
-            string[] tmp = prefix.Split('@');
-            if (tmp.Length == 2)
+            string[] atParts = prefix.Split('@');
+            if (atParts.Length == 2)
             {
-                string[] tmp2 = tmp[0].Split('!');
-                mNickname = tmp2[0];
-                if (tmp2.Length == 2)
+                string[] nickAndUser = atParts[0].Split('!');
+                mNickname = nickAndUser[0];
+                if (nickAndUser.Length == 2)
                 {
-                    mUser = tmp2[1];
+                    mUser = nickAndUser[1];
                 }
-                mHost = tmp[1];
+                mHost = atParts[1];
             }
-            else if (tmp.Length == 1)
+            else if (atParts.Length == 1)
             {
-                mNickname = tmp[0];
+                mNickname = atParts[0];
             }
         }
     }

@@ -39,13 +39,13 @@ namespace calriTia.leIRC
         //currently only short commands are supported (max: cmd params[14])
         public Command(string command, string parameters)
         {
-            int tmp;
+            int replyCode;
             // Any command that parses as an integer becomes a reply code, so "001" gives ReplyCode
             // 1 and IrcCommand stays empty.
-            if (int.TryParse(command, out tmp))
+            if (int.TryParse(command, out replyCode))
             {
                 mType = CommandType.ReplyCode;
-                mReplyCode = tmp;
+                mReplyCode = replyCode;
             }
             else
             {
@@ -55,28 +55,28 @@ namespace calriTia.leIRC
 
             // Consecutive spaces yield empty entries, which the loop skips without adding a
             // parameter.
-            string[] commands = parameters.Split(' ');
-            if (commands.Length >= 1)
+            string[] words = parameters.Split(' ');
+            if (words.Length >= 1)
             {
                 int i = 0;
                 bool done = false;
                 // After the loop, i counts every entry visited, skipped empty ones included, so it
                 // reaches 14 only when no trailing parameter was found in the first 14 entries.
-                for (; i < 14 && !done && i < commands.Length; ++i)
+                for (; i < 14 && !done && i < words.Length; ++i)
                 {
-                    if (commands[i].Length > 0)
+                    if (words[i].Length > 0)
                     {
-                        if (commands[i][0] == ':')
+                        if (words[i][0] == ':')
                         {
                             done = true; //end of commands
                             // A leading ':' marks the trailing parameter: it and everything after
                             // it are rejoined with single spaces and the colon is dropped, so ":hi
                             // there" gives "hi there".
-                            mParameters.Add(String.Join(" ", commands, i, commands.Length - i).Substring(1));
+                            mParameters.Add(String.Join(" ", words, i, words.Length - i).Substring(1));
                         }
                         else
                         {
-                            mParameters.Add(commands[i]);
+                            mParameters.Add(words[i]);
                         }
                     }
                 }
@@ -87,19 +87,19 @@ namespace calriTia.leIRC
                     // rather than dropped, with its ':' removed if present.
                     if (i == 14)
                     {
-                        if (commands.Length > 14)
+                        if (words.Length > 14)
                         {
                             // If entry 14 is empty because of a double space, the remaining text
                             // is discarded.
-                            if (commands[i].Length > 0)
+                            if (words[i].Length > 0)
                             {
-                                if (commands[i][0] == ':')
+                                if (words[i][0] == ':')
                                 {
-                                    mParameters.Add(String.Join(" ", commands, i, commands.Length - i).Substring(1));
+                                    mParameters.Add(String.Join(" ", words, i, words.Length - i).Substring(1));
                                 }
                                 else
                                 {
-                                    mParameters.Add(String.Join(" ", commands, i, commands.Length - i));
+                                    mParameters.Add(String.Join(" ", words, i, words.Length - i));
                                 }
                             }
                         }
