@@ -51,7 +51,7 @@ namespace calriTia.leIRC
 	}
 
 	///<summary>
-	///Represents the method that handles the Invite event of the IrcConnection class.
+	///Represents the method that handles the Invite event of the IrcChatClient class.
 	///</summary>
 	public delegate void InviteEventHandler(object sender, InviteEventArgs e);
 }

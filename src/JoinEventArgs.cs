@@ -39,7 +39,7 @@ namespace calriTia.leIRC
 	}
 
 	///<summary>
-	///Represents the method that handles the Join event of the IrcConnection class.
+	///Represents the method that handles the Join event of the IrcChatClient class.
 	///</summary>
 	public delegate void JoinEventHandler(object sender, JoinEventArgs e);
 }

@@ -62,7 +62,7 @@ namespace calriTia.leIRC
 	}
 
 	///<summary>
-	///Represents the method that handles the Kick event of the IrcConnection class.
+	///Represents the method that handles the Kick event of the IrcChatClient class.
 	///</summary>
 	public delegate void KickEventHandler(object sender, KickEventArgs e);
 }

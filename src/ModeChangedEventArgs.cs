@@ -62,7 +62,7 @@ namespace calriTia.leIRC
 	}
 
 	///<summary>
-	///Represents the method that handles the ModeChanged event of the IrcConnection class.
+	///Represents the method that handles the ModeChanged event of the IrcChatClient class.
 	///</summary>
 	public delegate void ModeChangedEventHandler(object sender, ModeChangedEventArgs e);
 }

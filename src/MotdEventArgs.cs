@@ -25,7 +25,7 @@ namespace calriTia.leIRC
 	}
 
 	///<summary>
-	///Represents the method that handles the Motd event of the IrcConnection class.
+	///Represents the method that handles the Motd event of the IrcChatClient class.
 	///</summary>
 	public delegate void MotdEventHandler(object sender, MotdEventArgs e);
 }

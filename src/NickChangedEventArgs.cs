@@ -40,7 +40,7 @@ namespace calriTia.leIRC
 	}
 
 	///<summary>
-	///Represents the method that handles the NickChanged event of the IrcConnection class.
+	///Represents the method that handles the NickChanged event of the IrcChatClient class.
 	///</summary>
 	public delegate void NickChangedEventHandler(object sender, NickChangedEventArgs e);
 }

@@ -50,7 +50,7 @@ namespace calriTia.leIRC
 	}
 
 	///<summary>
-	///Represents the method that handles the Part event of the IrcConnection class.
+	///Represents the method that handles the Part event of the IrcChatClient class.
 	///</summary>
 	public delegate void PartEventHandler(object sender, PartEventArgs e);
 }

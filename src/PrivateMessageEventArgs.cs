@@ -34,7 +34,7 @@ namespace calriTia.leIRC
 	}
 
 	///<summary>
-	///Represents the method that handles the PrivateMessage event of the IrcConnection class.
+	///Represents the method that handles the PrivateMessage event of the IrcChatClient class.
 	///</summary>
 	public delegate void PrivateMessageEventHandler(object sender,
 	    PrivateMessageEventArgs e);

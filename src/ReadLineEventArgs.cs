@@ -25,7 +25,7 @@ namespace calriTia.leIRC
 	}
 
 	///<summary>
-	///Represents the method that handles the ReadLine event of the IrcConnection class.
+	///Represents the method that handles the ReadLine event of the IrcChatConnection class.
 	///</summary>
 	public delegate void ReadLineEventHandler(object sender, ReadLineEventArgs e);
 }

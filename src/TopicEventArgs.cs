@@ -36,7 +36,7 @@ namespace calriTia.leIRC
 	}
 
 	///<summary>
-	///Represents the method that handles the Topic event of the IrcConnection class.
+	///Represents the method that handles the Topic event of the IrcChatClient class.
 	///</summary>
 	public delegate void TopicEventHandler(object sender, TopicEventArgs e);
 }
