@@ -51,8 +51,8 @@ namespace calriTia.leIRC
         {
             mJoinedChannels = new List<Channel>();
             OnReadLine += LineParser;
-            // This handler reconnects only when mAutoReconnect is set. It starts out false, and no
-            // shown code changes it.
+            // This handler reconnects only when mAutoReconnect is set. It starts out false, and
+            // nothing in this library changes it.
             OnConnectionError += (object sender, ConnectionErrorEventArgs e) =>
                 {
                     if (mAutoReconnect)
@@ -386,9 +386,6 @@ namespace calriTia.leIRC
                             OnMotd(this, new MotdEventArgs(theMessage.Command.Parameters[1]));
                         }
                         break;
-                    // A names reply is taken only for a channel already in the list and only when
-                    // it has four parameters. The names are in the fourth, separated by spaces,
-                    // and empty pieces are skipped.
                     case 4:
                         mIsRegistered = true;
                         if (OnRegistered != null)
@@ -417,6 +414,9 @@ namespace calriTia.leIRC
                             }
                         }
                         break;
+                    // A names reply is taken only for a channel already in the list and only when
+                    // it has four parameters. The names are in the fourth, separated by spaces,
+                    // and empty pieces are skipped.
                     case 353:
                         if (theMessage.Command.Parameters.Length == 4 &&
                             mJoinedChannels.Any(n => n.Name == theMessage.Command.Parameters[2]))

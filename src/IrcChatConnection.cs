@@ -200,7 +200,7 @@ namespace calriTia.leIRC
                     {
                         if (OnReadLine != null)
                             OnReadLine(this, new ReadLineEventArgs(line));
-                        // Skips the five characters of "PING" plus the space and ":" (6 chars), so
+                        // Skips the four characters of "PING" plus the space and ":" (6 chars), so
                         // "PING :abc" answers with "abc". Handlers see the line before the reply
                         // is sent.
                         if (line.StartsWith("PING"))
