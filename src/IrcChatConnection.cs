@@ -196,7 +196,7 @@ namespace calriTia.leIRC
                     }
                     if (line == null)
                         break;
-                    if (line != null && line.Length > 0)
+                    if (line.Length > 0)
                     {
                         if (OnReadLine != null)
                             OnReadLine(this, new ReadLineEventArgs(line));
